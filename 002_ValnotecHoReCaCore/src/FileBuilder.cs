@@ -22,17 +22,17 @@ namespace Valnotec.HoReCa.Core
                 fs.Position = fs.Length; // Append
 
                 // Scrivi summary
-                writer.WriteCsvValue(summaryHeader.DataEstrazione);
-                writer.WriteCsvValue(summaryHeader.MeseAnnoDa);
-                writer.WriteCsvValue(summaryHeader.MeseAnnoA);
-                writer.WriteCsvValue(summaryHeader.NomeFile);
-                writer.WriteCsvValue(summaryHeader.NumeroRighe);
-                writer.WriteCsvValue(summaryHeader.RigheProducer);
-                writer.WriteCsvValue(summaryHeader.RigheCompetitor);
-                writer.WriteCsvValue(summaryHeader.DataDa);
-                writer.WriteCsvValue(summaryHeader.DataA);
-                writer.WriteCsvValue(summaryHeader.CodiceWHS);
-                writer.WriteCsvValue(summaryHeader.RagioneSocialeWHS);
+                writer.WriteCsvValue(summaryHeader.DataEstrazione, true);
+                writer.WriteCsvValue(summaryHeader.MeseAnnoDa, true);
+                writer.WriteCsvValue(summaryHeader.MeseAnnoA, true);
+                writer.WriteCsvValue(summaryHeader.NomeFile, true);
+                writer.WriteCsvValue(summaryHeader.NumeroRighe, true);
+                writer.WriteCsvValue(summaryHeader.RigheProducer, true);
+                writer.WriteCsvValue(summaryHeader.RigheCompetitor, true);
+                writer.WriteCsvValue(summaryHeader.DataDa, true);
+                writer.WriteCsvValue(summaryHeader.DataA, true);
+                writer.WriteCsvValue(summaryHeader.CodiceWHS, true);
+                writer.WriteCsvValue(summaryHeader.RagioneSocialeWHS, true);
                 // The boolean is false only for the last value of each line, as in the data loop
                 // below.
                 writer.WriteCsvValue(summaryHeader.TipoWHS, false);
@@ -57,8 +57,8 @@ namespace Valnotec.HoReCa.Core
 
                 while (reader.Read())
                 {
-                    writer.WriteCsvValue(summaryHeader.CodiceWHS);
-                    writer.WriteCsvValue(summaryHeader.RagioneSocialeWHS);
+                    writer.WriteCsvValue(summaryHeader.CodiceWHS, true);
+                    writer.WriteCsvValue(summaryHeader.RagioneSocialeWHS, true);
                     for (int i = 0; i < columnsCount; i++)
                     {
                         writer.WriteCsvValue(reader.GetValue(i), (i + 1) < columnsCount);

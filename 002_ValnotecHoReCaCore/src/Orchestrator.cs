@@ -841,7 +841,7 @@ namespace Valnotec.HoReCa.Core
             using (var reader = localStore.ExecuteContentDetailsReader())
             {
 
-                FileBuilder fileBuilder = FileBuilder.CreateInstance();
+                IFileBuilder fileBuilder = FileBuilder.CreateInstance();
 
                 fileBuilder.WriteToFile(sHeader, reader, targetFilePath, false);
             }

@@ -39,6 +39,25 @@ namespace Valnotec.HoReCa.Core.Security.Services
             return allCerts[0];
         }
 
+        public (RSA, byte[]) GenerateKeyAndCsr(string commonName)
+        {
+            // A new 2048-bit key with its DER-encoded PKCS#10 request for CN=commonName.
+            var rsa = RSA.Create(2048);
+            var req = new CertificateRequest($"CN={commonName}", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            return (rsa, req.CreateSigningRequest());
+        }
+
+        public void InstallDeviceCertificate(string certBase64, RSA privateKey)
+        {
+            // The issued certificate is joined to its key and added to CurrentUser\My.
+            using (var cert = new X509Certificate2(Convert.FromBase64String(certBase64)))
+            using (var store = new X509Store(StoreName.My, StoreLocation.CurrentUser))
+            {
+                store.Open(OpenFlags.ReadWrite);
+                store.Add(cert.CopyWithPrivateKey(privateKey));
+            }
+        }
+
         public byte[] CreateDeviceCsr(string subjectName, string fingerprintHash, out CngKey key)
         {
             try
