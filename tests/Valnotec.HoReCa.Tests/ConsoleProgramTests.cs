@@ -121,7 +121,7 @@ namespace Valnotec.HoReCa.Tests
 
                 // ALL reads every invoice since 1900: each month without one is missing (94_B).
                 run.Set("DebugMonthOffsetMode", "ALL");
-                run.WriteCsv("vendite.csv", Csv.Row("01", Csv.Date(-2), "F1"), Csv.Row("01", Csv.Date(-30), "F3"));
+                run.WriteCsv("vendite2.csv", Csv.Row("01", Csv.Date(-2), "F1"), Csv.Row("01", Csv.Date(-30), "F3"));
                 run.Run(Program);
 
                 Assert.Equal(new[] { "F1", "F3" },
