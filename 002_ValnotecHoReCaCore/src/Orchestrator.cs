@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Data.OleDb;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -780,9 +781,17 @@ namespace Valnotec.HoReCa.Core
             // handled in the loop below.
             obfuscationModePerField[importoVenditaPosition] = AppSettings.ObfuscationImportoVendita; // DEVE ESSERE NULL ALTRIMENTI SI FA CASINO
             int tipoVenditaPosition = reader.GetOrdinal("TipoVendita");
+            // Excluded articles are skipped here, while their codes are still unmasked: once
+            // masked, RemoveUnwantedArticles could no longer match them.
+            int codiceArticoloPosition = reader.GetOrdinal("CodiceArticolo");
+            var excludedArticlesFile = Path.Combine(Program.ApplicationFolder, @"Configuration\ArticoliEsclusi.txt");
+            var excludedArticles = new HashSet<string>(File.Exists(excludedArticlesFile) ? File.ReadAllLines(excludedArticlesFile).Select(line => line.Trim()).Where(code => code.Length > 0) : new string[0], StringComparer.OrdinalIgnoreCase);
 
             while (reader.Read())
             {
+                if (excludedArticles.Contains(Convert.ToString(reader.GetValue(codiceArticoloPosition))))
+                    continue;
+
                 // Rows with TipoVendita "01" keep their values under NotProducer; every other row
                 // is masked.
                 bool tipoVendita_IsNS = object.Equals(reader.GetValue(tipoVenditaPosition), "01");
@@ -875,8 +884,8 @@ namespace Valnotec.HoReCa.Core
         }
 
         /// <summary>
-        /// The connection is left open so the returned reader stays usable. On failure the error is
-        /// logged and null is returned.
+        /// The connection stays open so the returned reader stays usable, and closes with it. On
+        /// failure the error is logged and null is returned.
         /// </summary>
         public static System.Data.IDataReader GetSummaryChecksReader()
         {
@@ -890,7 +899,7 @@ namespace Valnotec.HoReCa.Core
                 OleDbCommand queryUnixString = new OleDbCommand(queryString, localChecksConnection);
                 localChecksConnection.Open();
 
-                return queryUnixString.ExecuteReader();
+                return queryUnixString.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
@@ -944,7 +953,11 @@ namespace Valnotec.HoReCa.Core
                 Logger.Warn("Error: " + ex.Message);
                 return 0;
             }
-            
+            finally
+            {
+                // Closing the connection also closes the reader.
+                localChecksConnection.Close();
+            }
         }
     }
 }

@@ -70,6 +70,8 @@ namespace Valnotec.HoReCa.Tests
 
             _core.Reset();
             File.WriteAllLines(_core.ExcludedArticlesFile, new[] { " ART9 " });
+            // A masked article code is excluded all the same.
+            AppSettings.Settings["ObfuscationArticoloWHS"] = "All";
             _core.WriteCsv("vendite.csv", Csv.Row("01", Csv.Date(-1), "F1"), Csv.Row("01", Csv.Date(-1), "F2", "CodiceArticolo=ART9", "CodicePdV="));
             Assert.Null(_core.Start(-1, -1));
             Assert.Equal(new[] { "F1" }, SentRows().Select(r => Field(r, "CodiceFattura")));
