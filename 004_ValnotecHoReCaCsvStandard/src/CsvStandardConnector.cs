@@ -65,8 +65,8 @@ namespace Valnotec.HoReCa.CsvStandard
         /// <summary>
         /// Merges every file matching the configured pattern in the configured folder into one work
         /// file and renames each source to a .bak. It then returns the work-file rows with
-        /// DataFattura between dateMin and dateMax, both ends included. Returns null when no file
-        /// matches. Disposing the returned reader also closes its connection.
+        /// DataFattura between dateMin and dateMax, both ends included; an omitted bound leaves that
+        /// side open. Returns null when no file matches. Disposing the returned reader also closes its connection.
         /// </summary>
         public override DbDataReader ExecuteReader(DateTime? dateMin = default, DateTime? dateMax = default)
         {
@@ -147,8 +147,8 @@ namespace Valnotec.HoReCa.CsvStandard
                 // positional, so the Add order must match.
                 cmd.CommandText = "select * from " + Path.GetFileName(workFile) + " where DataFattura >= ? "
                                                 + "AND DataFattura <= ?;";
-                cmd.Parameters.Add(new OleDbParameter("@dateMin", OleDbType.Date) { Value = dateMin.Value });
-                cmd.Parameters.Add(new OleDbParameter("@dateMax", OleDbType.Date) { Value = dateMax.Value });
+                cmd.Parameters.Add(new OleDbParameter("@dateMin", OleDbType.Date) { Value = dateMin ?? DateTime.MinValue });
+                cmd.Parameters.Add(new OleDbParameter("@dateMax", OleDbType.Date) { Value = dateMax ?? DateTime.MaxValue });
 
                 oleDbConnection.Open();
 

@@ -159,12 +159,12 @@ namespace Valnotec.HoReCa.Tests
             Assert.EndsWith(";\"Tè; verde\";\"8001234567890\";\"CAF\";\"Caffè\";\"BR1\";\"Brand Uno\";2.50;125.50", lines[2]);
         }
 
-        /// <summary>The CsvStandard connector reading every date, whatever the range.</summary>
+        /// <summary>The CsvStandard connector reading every date, its bounds omitted.</summary>
         public class EveryDateConnector : CsvStandardConnector
         {
             public override System.Data.Common.DbDataReader ExecuteReader(DateTime? dateMin = null, DateTime? dateMax = null)
             {
-                return base.ExecuteReader(new DateTime(1900, 1, 1), new DateTime(2100, 1, 1));
+                return base.ExecuteReader();
             }
         }
     }
