@@ -139,11 +139,11 @@ namespace Valnotec.HoReCa.Core.Data
 
         /// <summary>
         /// Commands without a connection, such as those built elsewhere, are attached to the shared
-        /// connection.
+        /// connection, which is reopened if a CloseConnection reader has shut it.
         /// </summary>
         public int ExecuteNonQuery(DbCommand command)
         {
-            if (command.Connection == null)
+            if (command.Connection == null || command.Connection == _connection)
             {
                 EnsureConnection();
                 command.Connection = _connection;
