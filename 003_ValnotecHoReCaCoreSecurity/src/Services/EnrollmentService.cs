@@ -93,13 +93,16 @@ namespace Valnotec.HoReCa.Core.Security.Services
                     // Certificate is valid - check if it's close to expiration
                     var daysUntilExpiry = cert.NotAfter.ToUniversalTime() - DateTime.UtcNow;
                     // The 10-day limit is inclusive. For example, NotAfter 9.5 days ahead triggers
-                    // renewal over mTLS with no user sign-in. If that renewal fails, the method
-                    // returns Failed rather than the still-valid certificate.
+                    // renewal over mTLS with no user sign-in. If that renewal fails, the
+                    // still-valid certificate is used.
                     if (daysUntilExpiry.TotalDays <= 10)
                     {
                         Logger.Info($"Certificate {cert.Thumbprint} expires in {daysUntilExpiry.TotalDays:F1} days. Starting proactive renewal...");
                         // Synchronously perform renewal (blocking) - will request via mTLS if possible
-                        return RenewCertificateAsync(_fingerprintHash, callerVersion, true).GetAwaiter().GetResult();
+                        var renewal = RenewCertificateAsync(_fingerprintHash, callerVersion, true).GetAwaiter().GetResult();
+                        if (renewal.Success)
+                            return renewal;
+                        Logger.Warn($"Proactive renewal failed. Keeping certificate {cert.Thumbprint} until it expires");
                     }
 
                     var result = cert;
@@ -257,14 +260,10 @@ namespace Valnotec.HoReCa.Core.Security.Services
 
             Logger.Info($"Received certificate for {operationType} ({certificateBytes.Length} bytes)");
 
-            // Remove existing certificates with same fingerprint and issuer
-            UninstallExistingCertificates(fingerprintHash);
-
             // Install certificate in CurrentUser\My store
             Logger.Info($"Installing certificate for {operationType}...");
-            // Old matching certificates are removed before the new one is added. If installation
-            // then fails, no enrollment certificate remains for this fingerprint, and the next
-            // check starts enrollment.
+            // Old matching certificates are removed only once the new one is installed and found,
+            // so a failure leaves them in place.
             if (!InstallCertificateToStore(certificateBytes, privateKey))
             {
                 Logger.Warn($"Failed to install certificate to store during {operationType}");
@@ -297,6 +296,8 @@ namespace Valnotec.HoReCa.Core.Security.Services
                 Logger.Info($"  Certificate Subject: {targetCert.Subject}");
                 Logger.Info($"  Certificate Thumbprint: {targetCert.Thumbprint}");
                 Logger.Info($"  Valid Until: {targetCert.NotAfter:yyyy-MM-dd HH:mm:ss}");
+                // Remove existing certificates with same fingerprint and issuer
+                UninstallExistingCertificates(fingerprintHash, targetCert.Thumbprint);
                 // Returns the store's instance, which carries the private key.
                 return EnrollmentResult.Successful(targetCert);
             }
@@ -313,13 +314,15 @@ namespace Valnotec.HoReCa.Core.Security.Services
         /// Remove existing certificates with matching fingerprint and issuer from the certificate store
         /// </summary>
         /// <param name="fingerprintHash">The device fingerprint hash</param>
-        private static void UninstallExistingCertificates(string fingerprintHash)
+        /// <param name="keepThumbprint">The thumbprint of the certificate just installed, which stays</param>
+        private static void UninstallExistingCertificates(string fingerprintHash, string keepThumbprint)
         {
 
-            // Removes every match, including still-valid ones. Only certificates are removed; the
-            // CNG key stays and is reused by the next CSR.
+            // Removes every other match, including still-valid ones. Only certificates are removed;
+            // the CNG key stays and is reused by the next CSR.
             Logger.Info($"Removing existing certificates with matching fingerprint from store...");
-            var existingCertificates = CertificateService.Instance.FindEnrollmentCertificate(fingerprintHash);
+            var existingCertificates = CertificateService.Instance.FindEnrollmentCertificate(fingerprintHash)?
+                .Where(c => !c.Thumbprint.Equals(keepThumbprint, StringComparison.OrdinalIgnoreCase)).ToList();
 
             if (existingCertificates != null && existingCertificates.Count > 0)
             {
@@ -478,8 +481,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
                     else
                     {
                         Logger.Warn("Certificate installed but private key not associated. Manual key association required.");
-                        // The caller reports Failed, and older certificates have already been
-                        // removed.
+                        // The caller reports Failed and keeps the older certificates.
                         return false;
                     }
 
