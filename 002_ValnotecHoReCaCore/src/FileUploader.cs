@@ -17,8 +17,8 @@ namespace Valnotec.HoReCa.Core
     internal static class FileUploader
     {
         /// <summary>
-        /// Returns true when the upload failed. The SAS flag takes precedence over the AzCopy flag,
-        /// and BlockBlobClient is the fallback.
+        /// A failed upload throws, so the result is false. The SAS flag takes precedence over the
+        /// AzCopy flag, and BlockBlobClient is the fallback.
         /// </summary>
         internal static bool Upload(string filePath)
         {
@@ -140,22 +140,26 @@ namespace Valnotec.HoReCa.Core
                     UseShellExecute = false,
                     RedirectStandardOutput = redirectOutput
                 };
-                Process process = Process.Start(ps);
-                // Standard output is redirected only in trace mode. It is read to the end before
-                // WaitForExit so a full pipe cannot block the child process.
-                string output = redirectOutput ? process.StandardOutput.ReadToEnd() : null;
-                process.WaitForExit();
-                if (process.ExitCode != 0)
+                string output;
+                int exitCode;
+                using (Process process = Process.Start(ps))
+                {
+                    // Standard output is redirected only in trace mode. It is read to the end before
+                    // WaitForExit so a full pipe cannot block the child process.
+                    output = redirectOutput ? process.StandardOutput.ReadToEnd() : null;
+                    process.WaitForExit();
+                    exitCode = process.ExitCode;
+                }
+                if (exitCode != 0)
                 {
                     errorOccurred = true;
-                    // Outside trace mode a nonzero exit code only sets the flag; nothing is
-                    // logged.
+                    // AzCopy's output is at hand only in trace mode.
                     if (redirectOutput)
                     {
                         Logger.Warn(output);
-                        throw new Exception(
-                            "Errore durante l'upload del file su Azure tramite AzCopy!\nVerificare il file di log.");
                     }
+                    throw new Exception(
+                        "Errore durante l'upload del file su Azure tramite AzCopy!\nVerificare il file di log.");
                 }
                 else
                 {
@@ -167,6 +171,9 @@ namespace Valnotec.HoReCa.Core
             {
                 errorOccurred = true;
                 Logger.Warn(ex.Message);
+                // Rethrown as in the block blob method, so the caller neither archives the file
+                // nor reports success.
+                throw;
             }
 
             return errorOccurred;
@@ -211,18 +218,23 @@ namespace Valnotec.HoReCa.Core
                     UseShellExecute = false,
                     RedirectStandardOutput = redirectOutput
                 };
-                Process process = Process.Start(ps);
-                string output = redirectOutput ? process.StandardOutput.ReadToEnd() : null;
-                process.WaitForExit();
-                if (process.ExitCode != 0)
+                string output;
+                int exitCode;
+                using (Process process = Process.Start(ps))
+                {
+                    output = redirectOutput ? process.StandardOutput.ReadToEnd() : null;
+                    process.WaitForExit();
+                    exitCode = process.ExitCode;
+                }
+                if (exitCode != 0)
                 {
                     errorOccurred = true;
                     if (redirectOutput)
                     {
                         Logger.Warn(output);
-                        throw new Exception(
-                            "Errore durante l'upload del file su Azure tramite AzCopy con Token SAS!\nVerificare il file di log.");
                     }
+                    throw new Exception(
+                        "Errore durante l'upload del file su Azure tramite AzCopy con Token SAS!\nVerificare il file di log.");
                 }
                 else
                 {
@@ -234,6 +246,7 @@ namespace Valnotec.HoReCa.Core
             {
                 Logger.Warn(ex.Message);
                 errorOccurred = true;
+                throw;
             }
 
             return errorOccurred;

@@ -78,6 +78,8 @@ namespace Valnotec.HoReCa.Tests
                 Assert.Contains("AuthorizationFailure", log);
                 Assert.Contains("Errore durante l'upload del file su Azure tramite AzCopy con Token SAS!", log);
                 Assert.Empty(container.GetBlobs());
+                // The file that was not sent is not archived either.
+                Assert.Empty(Directory.GetFiles(run.ArchiveFolder));
             }
         }
 
