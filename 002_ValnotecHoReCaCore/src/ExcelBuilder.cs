@@ -35,7 +35,7 @@ namespace Valnotec.HoReCa.Core
                 var paramDbType = DbTypeUtility.FromSystemType(reader.GetFieldType(i));
                 // Throws if the schema table has no row for this column name.
                 int paramSize = (int) dt.Select("ColumnName='" + fieldName + "'")[0]["ColumnSize"];
-                cmd.AddParameter(param, paramDbType, paramSize);
+                cmd.AddParameter(param, paramDbType, ParameterDirection.Input, paramSize);
                 var excelType = JetOleDbTypeUtility.FromSystemType(reader.GetFieldType(i));
                 fieldsInserts[i] = fieldName + " " + excelType;
             }

@@ -79,7 +79,7 @@ namespace Valnotec.HoReCa.Core
 
         public static void Close()
         {
-            _out.Close();
+            _out?.Close();
         }
     }
 }

@@ -50,10 +50,11 @@ namespace Valnotec.HoReCa.CsvStandard
             if (File.Exists(path))
                 File.Delete(path);
 
-            var stream = File.OpenWrite(path);
-            new XmlSerializer(typeof(CustomSettings)).Serialize(stream, this);
-            stream.Flush();
-            stream.Close();
+            using (var stream = File.OpenWrite(path))
+            {
+                new XmlSerializer(typeof(CustomSettings)).Serialize(stream, this);
+                stream.Flush();
+            }
         }
 
         internal static CustomSettings LoadFromFile()
