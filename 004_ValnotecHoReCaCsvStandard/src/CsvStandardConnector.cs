@@ -66,7 +66,8 @@ namespace Valnotec.HoReCa.CsvStandard
         /// Merges every file matching the configured pattern in the configured folder into one work
         /// file and renames each source to a .bak. It then returns the work-file rows with
         /// DataFattura between dateMin and dateMax, both ends included; an omitted bound leaves that
-        /// side open. Returns null when no file matches. Disposing the returned reader also closes its connection.
+        /// side open. Returns null when no file matches. Disposing the returned reader also closes
+        /// its connection.
         /// </summary>
         public override DbDataReader ExecuteReader(DateTime? dateMin = default, DateTime? dateMax = default)
         {
