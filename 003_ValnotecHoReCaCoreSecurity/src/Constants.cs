@@ -9,7 +9,7 @@ namespace Valnotec.HoReCa.Core.Security
         /// Format specifier giving two lowercase hex digits per byte; for example, byte 10 becomes
         /// "0a".
         /// </summary>
-        public const string exaTolower = "x2";
+        public const string hexToLower = "x2";
         public const string SanOid = "2.5.29.17";
         public const string prefixKeyName = "WHS-Enrollment-";
         public const string cngProviderTpm = "Microsoft Platform Crypto Provider";
@@ -19,8 +19,7 @@ namespace Valnotec.HoReCa.Core.Security
         public const string SuffixFingerprintHash = "whs-extractor";
         public const string RedirectAuthUri = "http://localhost";
         /// <summary>
-        /// Relative paths with no leading slash. SecureFileUploader builds the upload path from its
-        /// own literal.
+        /// Relative paths with no leading slash.
         /// </summary>
         public const string UploadEndpoint = "runtime/upload";
         public const string EnrollmentEndpoint = "enrollment/csr";

@@ -37,7 +37,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
             _publicClientApp = PublicClientApplicationBuilder
                 .Create(clientId)
                 .WithAuthority(AzureCloudInstance.AzurePublic, tenantId)
-                .WithRedirectUri("http://localhost")
+                .WithRedirectUri(Constants.RedirectAuthUri)
                 .Build();
         }
 

@@ -111,7 +111,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
                     if (FingerprintMatches(cert, expectedFingerprintHash) &&
                         cert.HasPrivateKey &&
                         cert.Issuer != null &&
-                        cert.Issuer.IndexOf("CN=Symerex Intermediate CA", StringComparison.OrdinalIgnoreCase) >= 0 &&
+                        cert.Issuer.IndexOf(Constants.ExpectedIssuerFragment, StringComparison.OrdinalIgnoreCase) >= 0 &&
                         HasClientAuthEku(cert))
                     {
                         matches.Add(cert);
@@ -141,7 +141,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
                 // no EKU extension is rejected.
                 foreach (var oid in eku.EnhancedKeyUsages)
                 {
-                    if (oid.Value == "1.3.6.1.5.5.7.3.2")
+                    if (oid.Value == Constants.clientAuthOid)
                         return true;
                 }
             }
@@ -156,7 +156,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
         private IEnumerable<string> GetSanDnsNames(X509Certificate2 cert)
         {
             // OID 2.5.29.17 = Subject Alternative Name
-            var ext = cert.Extensions["2.5.29.17"];
+            var ext = cert.Extensions[Constants.SanOid];
             // Without a SAN extension no names are yielded, so FingerprintMatches is false.
             if (ext == null) yield break;
 
@@ -194,7 +194,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
             // is split into two 32-character labels to stay under the 63-character DNS label
             // limit. A hash "aaa…" + "bbb…" gives "fp.aaa….bbb…" followed by the fixed suffix.
             // Characters past 64 are ignored.
-            var expected = $"fp.{fp.Substring(0, 32)}.{fp.Substring(32, 32)}.whs-extractor";
+            var expected = $"{Constants.PrefixFingerprintHash}.{fp.Substring(0, 32)}.{fp.Substring(32, 32)}.{Constants.SuffixFingerprintHash}";
             return GetSanDnsNames(cert).Any(dns => dns.Equals(expected, StringComparison.OrdinalIgnoreCase));
         }
 
@@ -209,8 +209,8 @@ namespace Valnotec.HoReCa.Core.Security.Services
 
             // One key per fingerprint. An existing key is reopened, so renewals reuse the same key
             // pair, and a changed fingerprint leads to a new key.
-            var keyName = $"WHS-Enrollment-{fingerprintHash}";
-            var provider = preferTpm ? new CngProvider("Microsoft Platform Crypto Provider")
+            var keyName = $"{Constants.prefixKeyName}{fingerprintHash}";
+            var provider = preferTpm ? new CngProvider(Constants.cngProviderTpm)
                                      : CngProvider.MicrosoftSoftwareKeyStorageProvider;
 
             // First, check if key already exists

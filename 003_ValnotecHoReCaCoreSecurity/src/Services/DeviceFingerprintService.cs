@@ -81,7 +81,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
                 {
                     // 32 bytes give 64 lower-case hex characters. FingerprintMatches and the key
                     // name both depend on this exact form.
-                    sb.Append(b.ToString("x2")); // lower-case hex
+                    sb.Append(b.ToString(Constants.hexToLower));
                 }
                 return sb.ToString();
             }
@@ -129,9 +129,9 @@ namespace Valnotec.HoReCa.Core.Security.Services
                     try
                     {
                         using (var baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view))
-                        using (var key = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography"))
+                        using (var key = baseKey.OpenSubKey(Constants.keyPath))
                         {
-                            var guid = key?.GetValue("MachineGuid") as string;
+                            var guid = key?.GetValue(Constants.valueName) as string;
                             if (!string.IsNullOrWhiteSpace(guid))
                             {
                                 // Only trimmed here. SafeString lower-cases it later.

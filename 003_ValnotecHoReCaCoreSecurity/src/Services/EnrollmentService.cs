@@ -219,10 +219,9 @@ namespace Valnotec.HoReCa.Core.Security.Services
             // The fixed subject carries no device identity. The fingerprint is sent separately
             // with the CSR, and a certificate is accepted later only if its SAN encodes that
             // fingerprint.
-            var subjectName = $"CN=WHS_Extractor, O=Symerex, OU=Ingestion";
             // The key is the persisted one named after the hash, so a renewal keeps the same key
             // pair.
-            var csrBytes = CertificateService.Instance.CreateDeviceCsr(subjectName, fingerprintHash, out var privateKey);
+            var csrBytes = CertificateService.Instance.CreateDeviceCsr(Constants.subjectName, fingerprintHash, out var privateKey);
             Logger.Info($"CSR created successfully ({csrBytes.Length} bytes)");
 
             // Step 2: Submit CSR to enrollment service (mTLS or JWT)
@@ -230,8 +229,8 @@ namespace Valnotec.HoReCa.Core.Security.Services
 
             // Pick URL/port based on flow
             var uri = pRenewThroughMtls
-                   ? $"{AppSettings.BaseUrlBackEndMtls.TrimEnd('/')}/enrollment/csr"
-                   : $"{AppSettings.BaseUrlBackEndJwt.TrimEnd('/')}/enrollment/csr";
+                   ? $"{AppSettings.BaseUrlBackEndMtls.TrimEnd('/')}/{Constants.EnrollmentEndpoint}"
+                   : $"{AppSettings.BaseUrlBackEndJwt.TrimEnd('/')}/{Constants.EnrollmentEndpoint}";
 
             // The base URL depends on the flow. TrimEnd stops a base ending in '/' from producing
             // "//enrollment/csr".

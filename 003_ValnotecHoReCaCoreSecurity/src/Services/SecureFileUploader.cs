@@ -92,7 +92,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
             try
             {
                 // Determine endpoint URL
-                var endpoint = AppSettings.BaseUrlBackEndMtls.TrimEnd('/') + "/" + "runtime/upload";
+                var endpoint = AppSettings.BaseUrlBackEndMtls.TrimEnd('/') + "/" + Constants.UploadEndpoint;
                 Logger.Info(4, $"Upload endpoint: {endpoint}");
 
                 // Read file and convert to Base64
