@@ -184,14 +184,14 @@ namespace Valnotec.HoReCa.Core
         private static bool CheckInterval(DateTime? inizioMeseIntervallo, DateTime? fineMeseIntervallo, string timestamp)
         {
             string localStorePath = AppSettings.LocalStorePathString;
-            string localSelectedPeriodPath = AppSettings.LocalStoreConnectionString;
-            string localChecksPath = AppSettings.LocalChecksConnectionString;
+            string localStoreConnectionString = AppSettings.LocalStoreConnectionString;
+            string localChecksConnectionString = AppSettings.LocalChecksConnectionString;
 
             bool rowPresent = false;
 
             try
             {
-                using (var localChecksConnection = new OleDbConnection(localChecksPath))
+                using (var localChecksConnection = new OleDbConnection(localChecksConnectionString))
                 {
                     localChecksConnection.Open();
 
@@ -203,14 +203,14 @@ namespace Valnotec.HoReCa.Core
 
                     if (inizioMeseIntervallo.HasValue && fineMeseIntervallo.HasValue)
                     {
-                        int inzioMese = inizioMeseIntervallo.Value.Month;
+                        int inizioMese = inizioMeseIntervallo.Value.Month;
                         int inizioAnno = inizioMeseIntervallo.Value.Year;
                         int fineMese = fineMeseIntervallo.Value.Month;
                         int fineAnno = fineMeseIntervallo.Value.Year;
 
                         // Access reads #...# date literals as month-day-year. For March to May
                         // 2024 this gives #03-01-2024# and #05-31-2024#.
-                        string dataMinIntervallo = inzioMese.ToString("D2") + "-01-" + inizioAnno.ToString();
+                        string dataMinIntervallo = inizioMese.ToString("D2") + "-01-" + inizioAnno.ToString();
                         int ultimoGiornoDelMeseFineIntervallo = DateTime.DaysInMonth(fineAnno, fineMese);
                         string dataMaxIntervallo = fineMese.ToString("D2") + "-" + ultimoGiornoDelMeseFineIntervallo.ToString("D2") + "-" + fineAnno.ToString();
                        
@@ -230,7 +230,7 @@ namespace Valnotec.HoReCa.Core
 
 
                         //CONTROLLO FATTURE MANCANTI PER MESE
-                        List<string> listaMesiAnni = getListaMesiAnni(inzioMese, inizioAnno, fineMese, fineAnno);
+                        List<string> listaMesiAnni = getListaMesiAnni(inizioMese, inizioAnno, fineMese, fineAnno);
                         if (listaMesiAnni != null && listaMesiAnni.Count > 0)
                         {
                             try
@@ -240,12 +240,12 @@ namespace Valnotec.HoReCa.Core
                                 // created, for example because it already exists, the error is
                                 // logged and the 94_B query still runs against whatever the table
                                 // already holds.
-                                using (var localSelectedPeriodConnection = new OleDbConnection(localSelectedPeriodPath))
+                                using (var localSelectedPeriodConnection = new OleDbConnection(localStoreConnectionString))
                                 {
                                     localSelectedPeriodConnection.Open();
 
                                     //Creazione di una tabella contenente i mesi e gli anni del periodo selezionato 
-                                    ExecuteQuery("CREATE TABLE AnnoMeseSelezionati (AnnoMese TEXT(6))".ToString(), localSelectedPeriodConnection);
+                                    ExecuteQuery("CREATE TABLE AnnoMeseSelezionati (AnnoMese TEXT(6))", localSelectedPeriodConnection);
 
                                     foreach (string annoMese in listaMesiAnni)
                                     {
@@ -363,7 +363,7 @@ namespace Valnotec.HoReCa.Core
             bool rowPresent = false;
 
             string localStorePath = AppSettings.LocalStorePathString;
-            string localChecksPath = AppSettings.LocalChecksConnectionString;
+            string localChecksConnectionString = AppSettings.LocalChecksConnectionString;
             string generatedHash = string.Empty;
 
             using (SHA256 shaHash = SHA256.Create())
@@ -373,7 +373,7 @@ namespace Valnotec.HoReCa.Core
 
             try
             {
-                using (var localChecksConnection = new OleDbConnection(localChecksPath))
+                using (var localChecksConnection = new OleDbConnection(localChecksConnectionString))
                 {
                     localChecksConnection.Open();
 
@@ -889,17 +889,17 @@ namespace Valnotec.HoReCa.Core
         /// </summary>
         public static System.Data.IDataReader GetSummaryChecksReader()
         {
-            string localChecksPath = AppSettings.LocalChecksConnectionString;
+            string localChecksConnectionString = AppSettings.LocalChecksConnectionString;
 
             string queryString = "SELECT IdCheck, CheckDescription, Data, CheckDetails, Hash FROM ErrorCheck ORDER BY Data, IdCheck";
-            var localChecksConnection = new OleDbConnection(localChecksPath);
+            var localChecksConnection = new OleDbConnection(localChecksConnectionString);
 
             try
             {
-                OleDbCommand queryUnixString = new OleDbCommand(queryString, localChecksConnection);
+                OleDbCommand command = new OleDbCommand(queryString, localChecksConnection);
                 localChecksConnection.Open();
 
-                return queryUnixString.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
+                return command.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
@@ -930,22 +930,22 @@ namespace Valnotec.HoReCa.Core
         /// </summary>
         public static int ExportSummaryChecksToExcel(string filePath)
         {
-            string localChecksPath = AppSettings.LocalChecksConnectionString;
+            string localChecksConnectionString = AppSettings.LocalChecksConnectionString;
 
             string queryString = "SELECT IdCheck, CheckDescription, Data, CheckDetails, Hash FROM ErrorCheck";
-            var localChecksConnection = new OleDbConnection(localChecksPath);
+            var localChecksConnection = new OleDbConnection(localChecksConnectionString);
 
             try
             {
-                OleDbCommand queryUnixString = new OleDbCommand(queryString, localChecksConnection);
+                OleDbCommand command = new OleDbCommand(queryString, localChecksConnection);
                 localChecksConnection.Open();
 
-                OleDbDataReader readUnixString = queryUnixString.ExecuteReader();
+                OleDbDataReader reader = command.ExecuteReader();
                
-                if (!readUnixString.HasRows)
+                if (!reader.HasRows)
                     return 0;
 
-                return ExcelBuilder.CreateFile(readUnixString, filePath);
+                return ExcelBuilder.CreateFile(reader, filePath);
             
             }
             catch (Exception ex)
