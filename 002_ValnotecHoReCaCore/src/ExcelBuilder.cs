@@ -22,7 +22,7 @@ namespace Valnotec.HoReCa.Core
             var cmd = new OleDbCommand();
 
             var countColonne = reader.FieldCount;
-            var dt = reader.GetSchemaTable();
+            var schemaTable = reader.GetSchemaTable();
             var fields = new string[countColonne];
             var fieldsValues = new string[countColonne];
             var fieldsInserts = new string[countColonne];
@@ -34,7 +34,7 @@ namespace Valnotec.HoReCa.Core
                 var param = $"@{fieldName}";
                 var paramDbType = DbTypeUtility.FromSystemType(reader.GetFieldType(i));
                 // Throws if the schema table has no row for this column name.
-                int paramSize = (int) dt.Select("ColumnName='" + fieldName + "'")[0]["ColumnSize"];
+                int paramSize = (int) schemaTable.Select("ColumnName='" + fieldName + "'")[0]["ColumnSize"];
                 cmd.AddParameter(param, paramDbType, ParameterDirection.Input, paramSize);
                 var excelType = JetOleDbTypeUtility.FromSystemType(reader.GetFieldType(i));
                 fieldsInserts[i] = fieldName + " " + excelType;

@@ -55,11 +55,11 @@ namespace Valnotec.HoReCa.Core
 
             var fileName = Path.GetFileName(filePath);
             
-            var c = new BlobClientOptions(BlobClientOptions.ServiceVersion.V2019_12_12);
+            var clientOptions = new BlobClientOptions(BlobClientOptions.ServiceVersion.V2019_12_12);
             // With no retries, a transient failure ends the upload at once. Concurrency 1 sends
             // the blocks one after another.
-            c.Retry.MaxRetries = 0;
-            var blobClient = new BlockBlobClient(connectionString, containerName, fileName, c);
+            clientOptions.Retry.MaxRetries = 0;
+            var blobClient = new BlockBlobClient(connectionString, containerName, fileName, clientOptions);
             Logger.Info(4, $"upload blob: \"{blobClient.Uri}\"");
 
             using (FileStream fs = File.OpenRead(filePath))
@@ -134,7 +134,7 @@ namespace Valnotec.HoReCa.Core
                     "\" --overwrite=true --from-to=LocalBlob --blob-type=BlockBlob --log-level=ERROR";
 
                 bool redirectOutput = AppSettings.TraceMode;
-                ProcessStartInfo ps = new ProcessStartInfo(filePathAzCopy, argumentsString)
+                ProcessStartInfo startInfo = new ProcessStartInfo(filePathAzCopy, argumentsString)
                 {
                     CreateNoWindow = true,
                     UseShellExecute = false,
@@ -142,7 +142,7 @@ namespace Valnotec.HoReCa.Core
                 };
                 string output;
                 int exitCode;
-                using (Process process = Process.Start(ps))
+                using (Process process = Process.Start(startInfo))
                 {
                     // Standard output is redirected only in trace mode. It is read to the end before
                     // WaitForExit so a full pipe cannot block the child process.
@@ -212,7 +212,7 @@ namespace Valnotec.HoReCa.Core
                     "\" --overwrite=true --from-to=LocalBlob --blob-type=BlockBlob --log-level=ERROR";
 
                 bool redirectOutput = AppSettings.TraceMode;
-                ProcessStartInfo ps = new ProcessStartInfo(pathAzCopy, argumentsString)
+                ProcessStartInfo startInfo = new ProcessStartInfo(pathAzCopy, argumentsString)
                 {
                     CreateNoWindow = true,
                     UseShellExecute = false,
@@ -220,7 +220,7 @@ namespace Valnotec.HoReCa.Core
                 };
                 string output;
                 int exitCode;
-                using (Process process = Process.Start(ps))
+                using (Process process = Process.Start(startInfo))
                 {
                     output = redirectOutput ? process.StandardOutput.ReadToEnd() : null;
                     process.WaitForExit();

@@ -20,14 +20,14 @@ namespace Valnotec.HoReCa.Core.Configuration
             foreach (var key in settings.AllKeys)
             {
                 // The prefix is added back on save, matching how LoadSettings removes it on load.
-                var dbSettingsKey = (keyPrefix ?? string.Empty) + key;
-                if (appSettings[dbSettingsKey] == null)
+                var settingsKey = (keyPrefix ?? string.Empty) + key;
+                if (appSettings[settingsKey] == null)
                 {
-                    appSettings.Add(dbSettingsKey, settings[key]);
+                    appSettings.Add(settingsKey, settings[key]);
                 }
                 else
                 {
-                    appSettings[dbSettingsKey].Value = settings[key];
+                    appSettings[settingsKey].Value = settings[key];
                 }
             }
 
