@@ -109,7 +109,7 @@ namespace Valnotec.HoReCa.CsvStandard
                 if (File.Exists(workFile))
                     File.Delete(workFile);
 
-                using (StreamWriter of = new StreamWriter(workFile))
+                using (StreamWriter writer = new StreamWriter(workFile))
                 {
                     // Each source is renamed to name.yyyyMMdd_HHmmss.bak right after it is copied,
                     // so the next call does not merge it again. It stays renamed even if the query
@@ -127,12 +127,12 @@ namespace Valnotec.HoReCa.CsvStandard
                             // rows each give one header and 30 rows.
                             if ((line == 0) && (!firstFile))
                             {
-                                of.WriteLine(daTrasferire);
+                                writer.WriteLine(daTrasferire);
                                 firstFile = true;
                             }
                             else if (line > 0)
                             {
-                                of.WriteLine(daTrasferire);
+                                writer.WriteLine(daTrasferire);
                             }
 
                             line++;

@@ -20,29 +20,29 @@ namespace Valnotec.HoReCa.CsvStandard
             this.txtFileName = new System.Windows.Forms.TextBox();
             this.txtCartella = new System.Windows.Forms.TextBox();
             this.cmdFolderBrowser = new System.Windows.Forms.Button();
-            System.Windows.Forms.Label labelDatabase = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label labelServer = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label labelFileName = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label labelCartella = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
-            // labelDatabase
+            // labelFileName
             // 
-            labelDatabase.AutoSize = true;
-            labelDatabase.Location = new System.Drawing.Point(45, 70);
-            labelDatabase.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            labelDatabase.Name = "labelDatabase";
-            labelDatabase.Size = new System.Drawing.Size(57, 13);
-            labelDatabase.TabIndex = 6;
-            labelDatabase.Text = "Nome File:";
+            labelFileName.AutoSize = true;
+            labelFileName.Location = new System.Drawing.Point(45, 70);
+            labelFileName.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            labelFileName.Name = "labelFileName";
+            labelFileName.Size = new System.Drawing.Size(57, 13);
+            labelFileName.TabIndex = 6;
+            labelFileName.Text = "Nome File:";
             // 
-            // labelServer
+            // labelCartella
             // 
-            labelServer.AutoSize = true;
-            labelServer.Location = new System.Drawing.Point(45, 37);
-            labelServer.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            labelServer.Name = "labelServer";
-            labelServer.Size = new System.Drawing.Size(80, 13);
-            labelServer.TabIndex = 2;
-            labelServer.Text = "Cartella ricerca:";
+            labelCartella.AutoSize = true;
+            labelCartella.Location = new System.Drawing.Point(45, 37);
+            labelCartella.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            labelCartella.Name = "labelCartella";
+            labelCartella.Size = new System.Drawing.Size(80, 13);
+            labelCartella.TabIndex = 2;
+            labelCartella.Text = "Cartella ricerca:";
             // 
             // txtFileName
             // 
@@ -76,9 +76,9 @@ namespace Valnotec.HoReCa.CsvStandard
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.cmdFolderBrowser);
             this.Controls.Add(this.txtCartella);
-            this.Controls.Add(labelServer);
+            this.Controls.Add(labelCartella);
             this.Controls.Add(this.txtFileName);
-            this.Controls.Add(labelDatabase);
+            this.Controls.Add(labelFileName);
             this.Margin = new System.Windows.Forms.Padding(2);
             this.Name = "CsvStandardSettingsControl";
             this.Size = new System.Drawing.Size(548, 215);
