@@ -1,6 +1,5 @@
 using Valnotec.HoReCa.Core;
 using Valnotec.HoReCa.Core.Configuration;
-using MSALIPublicClientApplication = Microsoft.Identity.Client.IPublicClientApplication;
 using Microsoft.Identity.Client;
 using System;
 using System.Linq;
@@ -19,7 +18,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
         /// </summary>
         private static readonly Lazy<AuthManager> _instance = new Lazy<AuthManager>(() => new AuthManager(AppSettings.AzureClientId, AppSettings.AzureTenantId, new[] { AppSettings.AzureScope }));
         public static AuthManager Instance => _instance.Value;
-        private readonly MSALIPublicClientApplication _publicClientApp;
+        private readonly IPublicClientApplication _publicClientApp;
         private readonly string[] _scopes;
         public string AccessToken { get; private set; }
 

@@ -105,9 +105,8 @@ namespace Valnotec.HoReCa.Core.Security.Services
                         Logger.Warn($"Proactive renewal failed. Keeping certificate {cert.Thumbprint} until it expires");
                     }
 
-                    var result = cert;
                     Logger.Info($"Valid certificate found: {cert.Thumbprint} (expires in {daysUntilExpiry.TotalDays:F1} days)");
-                    return EnrollmentResult.Successful(result);
+                    return EnrollmentResult.Successful(cert);
                 }
                 else if (cert.NotAfter.ToUniversalTime() < DateTime.UtcNow)
                 {

@@ -83,10 +83,6 @@ namespace Valnotec.HoReCa.Core.Security.Services
             Logger.Info($"  Subject: {lClientCertificate.Subject}");
             Logger.Info($"  Thumbprint: {lClientCertificate.Thumbprint}");
 
-            // Converto il Certificato in Base64
-            var certDerBytes = lClientCertificate.Export(X509ContentType.Cert);
-            var certBase64 = Convert.ToBase64String(certDerBytes);
-
             // Configura handler Http per mTLS
             var handler = new HttpClientHandler();
             handler.ClientCertificates.Add(lClientCertificate);
@@ -177,10 +173,10 @@ namespace Valnotec.HoReCa.Core.Security.Services
                             var lResponseJson = await response.Content.ReadAsStringAsync();
                             // Case-insensitive matching lets a key such as "certificate" bind to
                             // Certificate.
-                            var cbcertBase64 = JsonSerializer.Deserialize<ProcessCsrDTO>(lResponseJson, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
+                            var lCsrResponse = JsonSerializer.Deserialize<ProcessCsrDTO>(lResponseJson, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
                             // A missing or non-Base64 Certificate throws here. The outer catch
                             // turns that into null after the response is disposed.
-                            var lcertBytes = System.Convert.FromBase64String(cbcertBase64.Certificate);
+                            var lcertBytes = System.Convert.FromBase64String(lCsrResponse.Certificate);
                             
                             // FromBase64String never returns null, so only an empty certificate
                             // string reaches this branch.

@@ -48,8 +48,6 @@ namespace Valnotec.HoReCa.Core.Security.Services
         /// <exception cref="Exception">If upload fails for other reasons</exception>
         public bool Upload(string filePath, string callerVersion)
         {
-            bool lUploaded = true;
-
             // Every failure is logged and rethrown, so callers get an exception rather than a
             // false result.
             try
@@ -64,7 +62,7 @@ namespace Valnotec.HoReCa.Core.Security.Services
                 throw;
             }
 
-            return lUploaded;
+            return true;
         }
 
         /// <summary>
