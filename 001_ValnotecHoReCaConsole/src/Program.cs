@@ -78,15 +78,15 @@ namespace Valnotec.HoReCa.Console
                 {
                     // A flag with no following integer is ignored here and left null, so the check
                     // below reports it; if a flag repeats, the last valid value wins.
-                    if (args.Length > i + 1 && int.TryParse(args[i + 1], out int o1))
-                        monthOffsetBegin = o1;
+                    if (args.Length > i + 1 && int.TryParse(args[i + 1], out int begin))
+                        monthOffsetBegin = begin;
                 }
 
                 if (string.Equals(arg, @"-MonthOffsetEnd", StringComparison.InvariantCultureIgnoreCase) ||
                     string.Equals(arg, @"/e", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    if (args.Length > i + 1 && int.TryParse(args[i + 1], out int o2))
-                        monthOffsetEnd = o2;
+                    if (args.Length > i + 1 && int.TryParse(args[i + 1], out int end))
+                        monthOffsetEnd = end;
                 }
             }
 

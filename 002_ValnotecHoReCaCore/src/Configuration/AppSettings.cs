@@ -220,12 +220,12 @@ namespace Valnotec.HoReCa.Core.Configuration
                 return ObfuscationMode.None;
             }
 
-            ObfuscationMode x;
+            ObfuscationMode mode;
             // The match ignores case, and a number string parses even when it is not a defined
             // member.
-            if (Enum.TryParse(s, true, out x))
+            if (Enum.TryParse(s, true, out mode))
             {
-                return x;
+                return mode;
             }
 
             throw new ArgumentOutOfRangeException("ObfuscationMode");

@@ -28,8 +28,8 @@ namespace Valnotec.HoReCa.Core.Extensions
         /// </summary>
         public static int MonthsDiff(this DateTime d1, DateTime d2)
         {
-            var c = Thread.CurrentThread.CurrentCulture.Calendar;
-            return (c.GetYear(d2) - c.GetYear(d1)) * 12 + (c.GetMonth(d2) - c.GetMonth(d1));
+            var calendar = Thread.CurrentThread.CurrentCulture.Calendar;
+            return (calendar.GetYear(d2) - calendar.GetYear(d1)) * 12 + (calendar.GetMonth(d2) - calendar.GetMonth(d1));
         }
     }
 }
